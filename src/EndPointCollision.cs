@@ -8,12 +8,12 @@ public class EndPointCollision : MonoBehaviour {
 	bool isDone;
 	// Use this for initialization
 	float curr_time;
-	LookAtEndPoint LA;
+	LookAt LA;
 	void Start () 
 	{
 		print ("player name "+GameObject.FindGameObjectWithTag ("Player").name);
 		UIC = GameObject.Find("UIController").GetComponent<UIController>();
-		LA = GameObject.Find ("Arrow").GetComponent<LookAtEndPoint> ();
+		LA = GameObject.Find ("Arrow").GetComponent<LookAt> ();
 	
 	}
 	

@@ -81,7 +81,7 @@ public class EnemyShooting : MonoBehaviour {
 		bool sight = GetComponentInChildren<PoliceSight>()? GetComponentInChildren<PoliceSight>().spotted: true;
 		playerDie = target.GetComponent<PlayerHealth>().die;
 		ScriptManager mgr = GameManager.GetComponent<ScriptManager> ();
-		if (CheckTarget () && !die && !playerDie && (playerSneaking || sight) && (!mgr.levelcomplete || !mgr.levelfailed)) {
+		if (CheckTarget () && !die && !playerDie && (playerSneaking || sight) && (!mgr.levelcomplete && !mgr.levelfailed)) {
 			if(!ConeDeactive){
 				ConeDeactive = true;
 				GetComponentInChildren<PoliceSight>().gameObject.SetActive(false);

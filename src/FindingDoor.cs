@@ -22,7 +22,7 @@ public class FindingDoor : MonoBehaviour {
 		ScriptManager mgr = manager.GetComponent<ScriptManager> ();
 		// The level completes only on reaching the door with time left and every required kill
 		// made.
-		if (other.tag.Equals ("Player") && mgr.time > 0 && mgr.killCount >= mgr.totalKillCount) {
+		if (other.tag.Equals ("Player") && mgr.Level_clockTime > 0 && mgr.killCount >= mgr.totalKillCount) {
 			GetComponent<AudioSource> ().Stop();
 			mgr.LevelComplete();
 		}

@@ -154,7 +154,7 @@ public class UIController : MonoBehaviour {
 	}
 	
 	
-	IEnumerator LevelFailed(float wait)
+	public IEnumerator LevelFailed(float wait)
 	{ 		StopCar ();
 		InGameUI.SetActive(false);
 		// This is a scaled wait. It runs before the time scale drops to 0, which would stall it.

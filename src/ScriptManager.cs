@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-public class GameManager : MonoBehaviour {
+public class ScriptManager : MonoBehaviour {
 	public Text ObjectiveText;
 	public GameObject UIController;
 	public GameObject player;
@@ -11,7 +11,10 @@ public class GameManager : MonoBehaviour {
 	public string[] Objective;
 	public GameObject StartPoint;
 	public GameObject EndPoint;
+	public GameObject EndPointParticles;
 	public int CurrentLevelNum;
+	// The level being played, set in the scene.
+	public int level;
 
 	private bool timeLowSoundStarted;
 	public GameObject timerTickSound;
@@ -34,6 +37,13 @@ public class GameManager : MonoBehaviour {
 	public int enemiesDefeated;
 
 	public bool completeIfEnemiesDefeated;
+
+	public int killCount;
+	public int totalKillCount;
+	[HideInInspector]
+	public bool levelcomplete;
+	[HideInInspector]
+	public bool levelfailed;
 
 
 	public Text CountText;
@@ -97,6 +107,7 @@ public class GameManager : MonoBehaviour {
 		{
 			Debug.Log("LevelCompleeeeete");
 			ended = true;
+			levelcomplete = true;
 			
 			allowTimer = false;
 			yield return new WaitForSeconds(delayTime);
@@ -110,11 +121,22 @@ public class GameManager : MonoBehaviour {
 		if(ended == false)
 		{
 			ended = true;
+			levelfailed = true;
 			
 			allowTimer = false;
 			yield return new WaitForSeconds(delayTime);
-		
+			StartCoroutine(this.UIController.GetComponent<UIController>().LevelFailed(0f));
 		}
+	}
+
+	public void LevelComplete()
+	{
+		StartCoroutine(LevelComplete(2f));
+	}
+
+	public void LevelFailed()
+	{
+		StartCoroutine(LevelFailed(2f));
 	}
 
 	public void LevelTimer ()

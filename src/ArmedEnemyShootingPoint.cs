@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks an armed guard's shooting point; switched on when the guard engages.
+/// </summary>
+public class ArmedEnemyShootingPoint : MonoBehaviour {
+}
