@@ -256,12 +256,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Run (float seconds, float step = 0.02f)
-		{
-			for (int i = (int)Math.Round (seconds / step); i > 0; i--)
-				Frame (step);
-		}
-
 		static IEnumerable<MonoBehaviour> Behaviours (bool running)
 		{
 			foreach (GameObject g in objects.ToList ())
