@@ -116,7 +116,7 @@ public class LevelScene {
 		health.playerHealthslider = Make ("HealthSlider").AddComponent<Slider> ();
 		health.bloodTexture = Make ("BloodScreen");
 		health.bloodTexture.AddComponent<Image> ().enabled = false;
-		health.bloodObj = Make ("Blood", 0, 0, 0, null, false);
+		health.bloodObj = Make ("Blood");
 		health.gameManager = s.manager;
 		s.player.AddComponent<PlayerSneaking> ();
 		s.player.AddComponent<HeroCtrl> ();
@@ -140,6 +140,8 @@ public class LevelScene {
 		es.muzzle.AddComponent<Renderer> ().enabled = false;
 		es.healthBar = Make ("GuardHealthBar", 0, 2.2f, 10, s.guard);
 		es.GameManager = s.manager;
+		es.shootSound = new AudioClip ();
+		es.dieSound = new AudioClip ();
 		es.bullet = Make ("Bullet", 0, 0, 0, null, false);
 		es.bullet.AddComponent<Rigidbody> ();
 		es.cutCam = s.cutCam;

@@ -5,12 +5,12 @@ using UnityEngine.UI;
 /// Plays the level through: the briefing's OK, the fight with the guard, the kill's cut scene, the
 /// drive to the end point and the wait there; each step prints what the game's scripts did.
 /// </summary>
-static class Program {
+public static class Program {
 	static void Step (string what) {
 		Debug.Log ("== " + what);
 	}
 
-	static void Main () {
+	public static void Main () {
 		LevelScene s = LevelScene.Play (1);
 		ScriptManager sm = s.manager.GetComponent<ScriptManager> ();
 		LevelScene.Run (0.1f);
