@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +36,15 @@ public abstract class SceneTest {
 
 	protected static bool Near (Vector3 a, Vector3 b) {
 		return Vector3.Distance (a, b) < 0.01f;
+	}
+
+	protected static string Printed (Action action) {
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter ();
+		Console.SetOut (printed);
+		action ();
+		Console.SetOut (console);
+		return printed.ToString ();
 	}
 
 	protected float PlayerHealthBar () {
