@@ -201,6 +201,10 @@ public class CombatTests : SceneTest {
 		s = LevelScene.Play (1);
 		LevelScene.Run (0.02f);
 		Assert.Equal (1f, PlayerHealthBar ());
+		s.player.GetComponent<PlayerHealth> ().playerHealthslider.gameObject.SetActive (false);
+		s.player.SendMessage ("ApplyDamage", 10, SendMessageOptions.DontRequireReceiver);
+		LevelScene.Run (0.02f);
+		Assert.Equal (1f, PlayerHealthBar ());
 	}
 
 	[Fact]

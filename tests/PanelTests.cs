@@ -53,7 +53,7 @@ public class PanelTests : SceneTest {
 		s = LevelScene.Play (1);
 		LevelScene.Run (0.02f);
 		s.ui.GetComponent<UIController> ().LoadNextLevel ();
-		Assert.True (UIController.backFromGame);
+		Assert.True (s.loading.activeSelf && UIController.backFromGame);
 		Assert.Equal (1, Application.loadedLevel);
 		LevelScene.Run (0.02f);
 		Assert.False (UIController.backFromGame);
