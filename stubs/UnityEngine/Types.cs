@@ -34,8 +34,6 @@ namespace UnityEngine
 			float left = Distance (current, target);
 			return left <= maxDistanceDelta ? target : current + (target - current) / left * maxDistanceDelta;
 		}
-
-		public override string ToString () { return string.Format ("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -124,7 +122,7 @@ namespace UnityEngine
 	public enum ForceMode { Impulse }
 
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public enum RigidbodyConstraints { FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 
 	// A box of the given size around the transform's position; rotation is ignored.
 	public class Collider : Behaviour
