@@ -29,7 +29,7 @@ public class FindingDoor : MonoBehaviour {
 	}
 
 	void CheckDistance(){
-		if(!player && StartDistance.Equals(0)) return;
+		if(!player || StartDistance.Equals(0)) return;
 		float currentDist = Vector3.Distance (transform.position, player.transform.position);
 		if (currentDist.Equals (newDist))return;
 		// Being nearer than at the start and closer than last frame raises volume by 0.005 a
