@@ -165,7 +165,7 @@ public class PlacesTests : SceneTest {
 		FindingDoor finding = door.AddComponent<FindingDoor> ();
 		LevelScene.Run (1f);
 		Assert.Equal (1f, sound.volume);
-		LevelScene.Run (1.04f);
+		LevelScene.Run (1.06f);
 		Assert.Equal (level == 6, sound.enabled && finding.enabled);
 		sound.volume = 0.5f;
 		for (int i = 1; i <= 10; i++) {
