@@ -52,10 +52,9 @@ public class FindingDoor : MonoBehaviour {
 
 	IEnumerator WaitForPlayerStarting(float time){
 		yield return new WaitForSeconds (time);
-		ScriptManager mgr = manager.GetComponent<ScriptManager> ();
 		// The sound guide runs only on level 6. Trigger messages still reach disabled scripts, so
 		// the door still completes other levels.
-		if (mgr.level.Equals (6)) {
+		if (manager.GetComponent<ScriptManager> ().level.Equals (6)) {
 			ActivateComponents(true);
 		} else {
 			ActivateComponents(false);

@@ -47,7 +47,6 @@ public class OpenVaultGate : MonoBehaviour {
 		bankVaultDoor.GetComponent<Animator> ().enabled = true;
 		yield return new WaitForSeconds (3f);
 		vaultCam.SetActive (false);
-		ScriptManager mgr = GameManager.GetComponent<ScriptManager> ();
-		mgr.LevelComplete ();
+		GameManager.GetComponent<ScriptManager> ().LevelComplete ();
 	}
 }

@@ -21,7 +21,7 @@ public class PickupPartner : MonoBehaviour {
 		car.GetComponent<ActiveCarControls> ().activate = false;
 		// Freezing all position axes holds the car still after its velocity is zeroed.
 		car.GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ;
-		GameObject control = Instantiate (partner, transform.position+new Vector3(10,0,10), transform.rotation) as GameObject;
+		Instantiate (partner, transform.position+new Vector3(10,0,10), transform.rotation);
 		// The final destination is shown only when count is above zero.
 		if (count > 0) {
 			finalDestination.SetActive (true);

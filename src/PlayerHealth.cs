@@ -67,8 +67,7 @@ public class PlayerHealth : MonoBehaviour {
 			GetComponent<Animator> ().SetBool ("Attack1", false);
 			GetComponent<Animator> ().SetBool ("Dead", true);
 			die = true;
-			ScriptManager script = gameManager.GetComponent<ScriptManager> ();
-			script.LevelFailed ();
+			gameManager.GetComponent<ScriptManager> ().LevelFailed ();
 		}
 	}
 	IEnumerator WaitForBloodyScreen(float time)
