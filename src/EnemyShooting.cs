@@ -260,11 +260,11 @@ public class EnemyShooting : MonoBehaviour {
 		}
 	}
 	void SetCamera(Transform curTar, float dist, float height, float angle){
-		SmoothFollow currentTarget = cutCam.GetComponent<SmoothFollow>();
-		currentTarget.target = curTar;
-		currentTarget.distance = dist;
-		currentTarget.height = height;
-		currentTarget.angle = angle;
+		SmoothFollow follow = cutCam.GetComponent<SmoothFollow>();
+		follow.target = curTar;
+		follow.distance = dist;
+		follow.height = height;
+		follow.angle = angle;
 	}
 	void BloodEffect(){
 		GameObject obj = Instantiate(bloodObj, transform.position + new Vector3(0, 0.8f, 0), transform.rotation) as GameObject;

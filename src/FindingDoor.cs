@@ -5,7 +5,7 @@ public class FindingDoor : MonoBehaviour {
 	private GameObject player;
 	private GameObject manager;
 	private float StartDistance;
-	private float newDist;
+	private float lastDist;
 	// Use this for initialization
 	void Start () {
 		player = GameObject.FindGameObjectWithTag ("Player");
@@ -31,19 +31,19 @@ public class FindingDoor : MonoBehaviour {
 	void CheckDistance(){
 		if(!player || StartDistance.Equals(0)) return;
 		float currentDist = Vector3.Distance (transform.position, player.transform.position);
-		if (currentDist.Equals (newDist))return;
+		if (currentDist.Equals (lastDist))return;
 		// Being nearer than at the start and closer than last frame raises volume by 0.005 a
 		// frame, about 0.3 a second at 60 fps. Anything else lowers it.
 		if (currentDist - StartDistance  < 0) {
-			if(currentDist < newDist)
+			if(currentDist < lastDist)
 				AdjustVolume(0.005f);
 			else
 				AdjustVolume(-0.005f);
-			newDist = currentDist;
+			lastDist = currentDist;
 		} else {
 			AdjustVolume(-0.005f);
 		}
-		newDist = currentDist;
+		lastDist = currentDist;
 	}
 
 	void AdjustVolume(float vol){
